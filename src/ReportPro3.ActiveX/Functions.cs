@@ -1,0 +1,60 @@
+using Classmate;
+using Classmate_Gui;
+using Classmate_Ole;
+using ReportPro3;
+using System;
+using System.Runtime.InteropServices;
+using VOWin32APILibrary;
+using XSharp.RT;
+
+namespace ReportPro3_ActiveX {
+    public static class Functions {
+    public static cAXControlParent oAXControlParent;
+    public static int nObjCount;
+    public static unsafe cGUID* CLSID_rpRuntime;
+    public static unsafe cGUID* IID_rpIRuntime;
+    public static unsafe cGUID* IID_rpIRuntimeEvents;
+    public static unsafe cGUID* IID_rpIRuntimeTL;
+    public static unsafe void RPGUIDInit() {
+      CLSID_rpRuntime = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntime = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntimeTL = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntimeEvents = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeTL, 1980806272U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
+      Classmate_Ole.Functions.CreateGUID(CLSID_rpRuntime, 1980806273U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntime, 1980806274U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeEvents, 1980806275U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
+    }
+    public static unsafe void RpGUIDUninit() {
+      Classmate_Ole.Functions.FreeGUID(IID_rpIRuntimeTL);
+      Classmate_Ole.Functions.FreeGUID(CLSID_rpRuntime);
+      Classmate_Ole.Functions.FreeGUID(IID_rpIRuntime);
+      Classmate_Ole.Functions.FreeGUID(IID_rpIRuntimeEvents);
+    }
+    public static unsafe void RevokeAsRunning(uint nRegRot) {
+      void* pIRunningObjectTable;
+      if (Classmate_Gui.Functions.OLESuccess(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, (void*)&pIRunningObjectTable))) {
+        xIRunningObjectTable rot = (xIRunningObjectTable)Marshal.GetTypedObjectForIUnknown((IntPtr)pIRunningObjectTable, typeof(xIRunningObjectTable));
+        rot.Revoke(nRegRot);
+        Marshal.Release((IntPtr)pIRunningObjectTable);
+      }
+    }
+    public static unsafe void RegisterAsRunning(void* pIUnknown, void* pIMoniker, uint nFlags, uint* pdwReg) {
+      if ((IntPtr)pIUnknown != IntPtr.Zero && (IntPtr)pIMoniker != IntPtr.Zero && (IntPtr)pdwReg != IntPtr.Zero) {
+        uint nRegRotIDOld = *pdwReg;
+        void* pIRunningObjectTable;
+        if (Classmate_Gui.Functions.OLEFailed(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, (void*)&pIRunningObjectTable)))
+          return;
+        xIRunningObjectTable rot = (xIRunningObjectTable)Marshal.GetTypedObjectForIUnknown((IntPtr)pIRunningObjectTable, typeof(xIRunningObjectTable));
+        int result = rot.Register(nFlags, pIUnknown, pIMoniker, pdwReg);
+        if (result == 262631 && nRegRotIDOld != 0U)
+          rot.Revoke(nRegRotIDOld);
+        Marshal.Release((IntPtr)pIRunningObjectTable);
+      }
+    }
+    public static void InitProcs() {
+    }
+    public static void ExitProcs() {
+    }
+  }
+}

@@ -1,3 +1,4 @@
+using XSharp;
 using Classmate;
 
 namespace ReportPro3
@@ -5,6 +6,15 @@ namespace ReportPro3
     public class rpAXBaseTab : rpDialog
     {
         protected rpActiveXCfgDlg oAXCfgDlg;
+
+        #region Constructor / Destructor
+
+        public rpAXBaseTab(__Usual[] args) : base(args)
+        {
+            oAXCfgDlg = (rpActiveXCfgDlg)args[0].Value;
+        }
+
+        #endregion
 
         #region Methods
 

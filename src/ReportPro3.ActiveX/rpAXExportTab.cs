@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using XSharp;
 using Classmate;
 
@@ -8,6 +10,13 @@ namespace ReportPro3
         private const uint RPAI_DLGCAPTION = 11006u;
         private const uint RPAI_FILENAME = 11007u;
         private const uint RPAI_DLGMSG = 11008u;
+        private const int IDC_FILETEXT = 100;
+        private const int IDC_FILEEDIT = 101;
+        private const int IDC_DLGCAPTIONTEXT = 102;
+        private const int IDC_DLGCAPTIONEDIT = 103;
+        private const int IDC_DLGMSGTEXT = 104;
+        private const int IDC_DLGMSGEDIT = 105;
+        private const int IDC_EXPORTBTN = 106;
 
         public cTextControl oDCFileText;
         public cSingleLineEdit oDCFileEdit;
@@ -16,6 +25,26 @@ namespace ReportPro3
         public cTextControl oDCDlgMsgText;
         public cSingleLineEdit oDCDlgMsgEdit;
         public cPushButton oCCExportBtn;
+
+        #region Constructor / Destructor
+
+        public rpAXExportTab(__Usual[] args) : base(args)
+        {
+            IntPtr hInstance = Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module);
+
+            oDCFileText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_FILETEXT, hInstance })) });
+            oDCFileEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_FILEEDIT, hInstance })) });
+            oDCDlgCaptionText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONTEXT, hInstance })) });
+            oDCDlgCaptionEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONEDIT, hInstance })) });
+            oDCDlgMsgText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGMSGTEXT, hInstance })) });
+            oDCDlgMsgEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGMSGEDIT, hInstance })) });
+            oCCExportBtn = new cPushButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_EXPORTBTN, hInstance })) });
+            oCCExportBtn.InvokeMethod = Symbols._exportbtn;
+
+            this.PostInit(oAXCfgDlg, default(__Usual));
+        }
+
+        #endregion
 
         #region Methods
 

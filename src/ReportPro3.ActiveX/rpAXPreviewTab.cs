@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using XSharp;
 using Classmate;
 
@@ -9,6 +11,13 @@ namespace ReportPro3
         private const uint RPAI_PREVIEW_ZOOMMODE = 11017u;
         private const uint RPAI_PREVIEW_NPAGES = 11018u;
         private const uint RPAI_PREVIEWMODE = 11019u;
+        private const int IDC_DLGCAPTIONTEXT = 100;
+        private const int IDC_DLGCAPTIONEDIT = 101;
+        private const int IDC_ZOOMMODETEXT = 102;
+        private const int IDC_ZOOMMODECOMBO = 103;
+        private const int IDC_ZOOMBTN = 104;
+        private const int IDC_TWOPAGEBTN = 105;
+        private const int IDC_PREVIEWBTN = 106;
 
         public cTextControl oDCDlgCaptionText;
         public cSingleLineEdit oDCDlgCaptionEdit;
@@ -17,6 +26,28 @@ namespace ReportPro3
         public cCheckBox oDCZoomBtn;
         public cCheckBox oDCTwoPageBtn;
         public cPushButton oCCPreviewBtn;
+
+        #region Constructor / Destructor
+
+        public rpAXPreviewTab(__Usual[] args) : base(args)
+        {
+            IntPtr hInstance = Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module);
+
+            oDCDlgCaptionText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONTEXT, hInstance })) });
+            oDCDlgCaptionEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONEDIT, hInstance })) });
+            oDCZoomModeText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_ZOOMMODETEXT, hInstance })) });
+            oDCZoomModeCombo = new cComboBox(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_ZOOMMODECOMBO, hInstance })) });
+            oDCZoomBtn = new cCheckBox(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_ZOOMBTN, hInstance })) });
+            oDCZoomBtn.InvokeMethod = Symbols._zoombtn;
+            oDCTwoPageBtn = new cCheckBox(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_TWOPAGEBTN, hInstance })) });
+            oDCTwoPageBtn.InvokeMethod = Symbols._twopagebtn;
+            oCCPreviewBtn = new cPushButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_PREVIEWBTN, hInstance })) });
+            oCCPreviewBtn.InvokeMethod = Symbols._previewbtn;
+
+            this.PostInit(oAXCfgDlg, default(__Usual));
+        }
+
+        #endregion
 
         #region Methods
 

@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using XSharp;
 using Classmate;
 
@@ -9,6 +11,16 @@ namespace ReportPro3
         private const uint RPAI_PRINTDLGCAPTION = 11020u;
         private const uint RPAI_PRINTJOB = 11021u;
         private const uint RPAI_PRINTDLGMSG = 11022u;
+        private const int IDC_PRINTJOBTEXT = 100;
+        private const int IDC_PRINTJOBEDIT = 101;
+        private const int IDC_DLGCAPTIONTEXT = 102;
+        private const int IDC_DLGCAPTIONEDIT = 103;
+        private const int IDC_DLGMSGTEXT = 104;
+        private const int IDC_DLGMSGEDIT = 105;
+        private const int IDC_COPIESTEXT = 106;
+        private const int IDC_COPIESEDIT = 107;
+        private const int IDC_COPIESSPINNER = 108;
+        private const int IDC_PRINTBTN = 109;
 
         public cTextControl oDCPrintJobText;
         public cSingleLineEdit oDCPrintJobEdit;
@@ -20,6 +32,29 @@ namespace ReportPro3
         public cMaskedEdit oDCCopiesEdit;
         public cVerticalSpinner oDCCopiesSpinner;
         public cPushButton oCCPrintBtn;
+
+        #region Constructor / Destructor
+
+        public rpAXPrintTab(__Usual[] args) : base(args)
+        {
+            IntPtr hInstance = Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module);
+
+            oDCPrintJobText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_PRINTJOBTEXT, hInstance })) });
+            oDCPrintJobEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_PRINTJOBEDIT, hInstance })) });
+            oDCDlgCaptionText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONTEXT, hInstance })) });
+            oDCDlgCaptionEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGCAPTIONEDIT, hInstance })) });
+            oDCDlgMsgText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGMSGTEXT, hInstance })) });
+            oDCDlgMsgEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DLGMSGEDIT, hInstance })) });
+            oDCCopiesText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_COPIESTEXT, hInstance })) });
+            oDCCopiesEdit = new cMaskedEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_COPIESEDIT, hInstance })) });
+            oDCCopiesSpinner = new cVerticalSpinner(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_COPIESSPINNER, hInstance })) });
+            oCCPrintBtn = new cPushButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_PRINTBTN, hInstance })) });
+            oCCPrintBtn.InvokeMethod = Symbols._printbtn;
+
+            this.PostInit(oAXCfgDlg, default(__Usual));
+        }
+
+        #endregion
 
         #region Methods
 

@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using XSharp;
 using Classmate;
 
@@ -8,6 +10,13 @@ namespace ReportPro3
         private const uint RPAI_DESCRIPTION = 10001u;
         private const uint RPAI_REPORTFILE = 10002u;
         private const uint RPAI_TITLE = 10003u;
+        private const int IDC_RPTFILETEXT = 100;
+        private const int IDC_RPTFILEEDIT = 101;
+        private const int IDC_RPTFILEBTN = 102;
+        private const int IDC_TITLETEXT = 103;
+        private const int IDC_TITLEEDIT = 104;
+        private const int IDC_DESCRIPTIONTEXT = 105;
+        private const int IDC_DESCRIPTIONEDIT = 106;
 
         public cTextControl oDCRptFileText;
         public cSingleLineEdit oDCRptFileEdit;
@@ -16,6 +25,26 @@ namespace ReportPro3
         public cSingleLineEdit oDCTitleEdit;
         public cTextControl oDCDescriptionText;
         public cMultiLineEdit oDCDescriptionEdit;
+
+        #region Constructor / Destructor
+
+        public rpAXReportTab(__Usual[] args) : base(args)
+        {
+            IntPtr hInstance = Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module);
+
+            oDCRptFileText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_RPTFILETEXT, hInstance })) });
+            oDCRptFileEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_RPTFILEEDIT, hInstance })) });
+            oCCRptFileBtn = new cSpeedButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_RPTFILEBTN, hInstance })) });
+            oCCRptFileBtn.InvokeMethod = Symbols._rptfilebtn;
+            oDCTitleText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_TITLETEXT, hInstance })) });
+            oDCTitleEdit = new cSingleLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_TITLEEDIT, hInstance })) });
+            oDCDescriptionText = new cTextControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DESCRIPTIONTEXT, hInstance })) });
+            oDCDescriptionEdit = new cMultiLineEdit(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_DESCRIPTIONEDIT, hInstance })) });
+
+            this.PostInit(oAXCfgDlg, default(__Usual));
+        }
+
+        #endregion
 
         #region Methods
 

@@ -21,6 +21,14 @@ namespace ReportPro3
         protected rpAXExportTab oExportTab;
         public rpReport oReport;
 
+        #region Constructor / Destructor
+
+        public rpActiveXCfgDlg(__Usual[] args) : base(args)
+        {
+        }
+
+        #endregion
+
         #region Methods
 
         public virtual void CancelBtn()

@@ -19,6 +19,17 @@ namespace ReportPro3
         protected cActiveXControl oAXControl;
         protected cIcon oIcon;
 
+        #region Constructor / Destructor
+
+        public rpActiveXControl(__Usual[] args) : base(new __Usual[] { args[0] })
+        {
+            oAXControl = (cActiveXControl)args[1].Value;
+            oIcon = new cIcon(new __Usual[] { new __Usual(typeof(rpActiveXControl).Assembly.GetManifestResourceStream("rpActiveXControl.ico")) });
+            WindowArea = new cBoundingBox(new __Usual[] { 0, 0, 32, 32 });
+        }
+
+        #endregion
+
         #region Methods
 
         public virtual string BuildDataString()

@@ -1,3 +1,5 @@
+using System;
+using XSharp;
 using Classmate;
 
 namespace ReportPro3
@@ -8,6 +10,16 @@ namespace ReportPro3
         private const int RPAXEV_ONREPORTEND = 2;
 
         protected cActiveXControl oControl;
+
+        #region Constructor / Destructor
+
+        public rpReportOwner(__Usual[] args) : base(new __Usual[0])
+        {
+            hWnd = (IntPtr)args[0];
+            oControl = (cActiveXControl)args[1].Value;
+        }
+
+        #endregion
 
         #region Methods
 

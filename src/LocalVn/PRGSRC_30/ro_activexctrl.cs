@@ -43,6 +43,12 @@ namespace ReportPro3
 		private const uint CF_METAFILEPICT = 3u;
 		private const uint TYMED_NULL = 0u;
 		private const uint TYMED_GDI = 16u;
+		private const uint TYMED_MFPICT = 32u;
+		private const int MM_ANISOTROPIC = 8;
+		private const int LOGPIXELSX = 88;
+		private const int LOGPIXELSY = 90;
+		private const uint GMEM_MOVEABLE = 2u;
+		private const uint GMEM_SHARE = 0x2000u;
 		private const uint ADVF_DATAONSTOP = 64u;
 		private const int SW_SHOW = 5;
 
@@ -373,6 +379,13 @@ namespace ReportPro3
 		//**********************************************************************
 		// IOleObject Methods **************************************************
 		//**********************************************************************
+		public virtual int OnIOleObject_Advise(void* pAdvSink, uint* pdwConnection)
+		{
+			QOut("cActiveXControl:OnIOleObject_Advise:E_FAIL");
+
+			return E_FAIL;
+		}
+
 		public virtual int OnIOleObject_Close(uint nSaveOption)
 		{
 			QOut("cActiveXControl:OnIOleObject_Close");
@@ -607,6 +620,38 @@ namespace ReportPro3
 			return E_FAIL;
 		}
 
+		public virtual int OnIOleObject_SetClientSite(void* pClientSite)
+		{
+			QOut("cActiveXControl:OnIOleObject_SetClientSite");
+
+			// Let go of the old site
+			if (pIOleControlSite != IntPtr.Zero)
+			{
+				Marshal.Release(pIOleControlSite);
+				pIOleControlSite = IntPtr.Zero;
+			}
+
+			if (pIOleClientSite != IntPtr.Zero)
+			{
+				Marshal.Release(pIOleClientSite);
+			}
+
+			// Keep the new one, and its control site
+			pIOleClientSite = (IntPtr)pClientSite;
+
+			if (pIOleClientSite != IntPtr.Zero)
+			{
+				Marshal.AddRef(pIOleClientSite);
+
+				Guid sIID = Ole.cGuidToGuid(Ole.IID_IOleControlSite);
+				Marshal.QueryInterface(pIOleClientSite, ref sIID, out pIOleControlSite);
+			}
+
+			QOut("cActiveXControl:OnIOleObject_SetClientSite:S_OK");
+
+			return S_OK;
+		}
+
 		public virtual int OnIOleObject_SetColorScheme(_winLOGPALETTE* sLogpal)
 		{
 			QOut("cActiveXControl:OnIOleObject_SetColorScheme:E_FAIL");
@@ -774,7 +819,7 @@ namespace ReportPro3
 				QOut("S_OK1");
 				return S_OK;
 			}
-			oControl = new rpActiveXControl(new __Usual[] { AX.oAXControlParent, this });
+			oControl = new rpActiveXControl(new __Usual[] { AX.oAXControlParent, new __Usual(this) });
 			if (oControl == null)
 			{
 				return E_OUTOFMEMORY;
@@ -886,16 +931,21 @@ namespace ReportPro3
 
 		public virtual int LoadReport(void* pFile, bool* pResult)
 		{
+			*pResult = oReport.LoadReport(Marshal.PtrToStringBSTR((IntPtr)pFile));
 			return S_OK;
 		}
 
 		public virtual int GetReportIntAttribute(uint nAttribute, int* pResult)
 		{
+			int iVal = 0;
+			oReport.GetReportIntAttribute(nAttribute, ref iVal);
+			*pResult = iVal;
 			return S_OK;
 		}
 
 		public virtual int SetReportStringAttribute(uint nAttribute, void* pValue, bool* plResult)
 		{
+			*plResult = oReport.SetReportStringAttribute(nAttribute, Marshal.PtrToStringBSTR((IntPtr)pValue));
 			return S_OK;
 		}
 
@@ -1066,6 +1116,43 @@ namespace ReportPro3
 			return S_OK;
 		}
 
+		public virtual int RenderOnMetaFilePict(_WINSTGMEDIUM* sMedium)
+		{
+			// NULL this before returning in any way!
+			sMedium->u.hGlobal = null;
+			sMedium->tymed = TYMED_NULL;
+			sMedium->pUnkForRelease = null;
+
+			if (oControl == null)
+				return E_FAIL;
+
+			cBoundingBox oCanvasArea = oControl.CanvasArea;
+			void* oW = Win32.GetDC(((cBaseWindow)oControl).Handle(0));
+			void* oWMeta = Win32.CreateMetaFile(default(__Psz));
+			void* hMF;
+			void* hMFPict;
+			_winMETAFILEPICT* sMFPict;
+
+			cHDC oHDC = new cHDC(new __Usual[] { (__Usual)oWMeta });
+			oControl.OnDraw(oHDC, oCanvasArea);
+			hMF = Win32.CloseMetaFile(oWMeta);
+
+			// Hand the metafile back with its extent in HIMETRIC
+			hMFPict = Win32.GlobalAlloc(GMEM_MOVEABLE | GMEM_SHARE, (uint)sizeof(_winMETAFILEPICT));
+			sMFPict = (_winMETAFILEPICT*)Win32.GlobalLock(hMFPict);
+			sMFPict->mm = MM_ANISOTROPIC;
+			sMFPict->xExt = oCanvasArea.Width * 2540 / Win32.GetDeviceCaps(oW, LOGPIXELSX);
+			sMFPict->yExt = oCanvasArea.Height * 2540 / Win32.GetDeviceCaps(oW, LOGPIXELSY);
+			sMFPict->hMF = hMF;
+			Win32.GlobalUnlock(hMFPict);
+			Win32.ReleaseDC(((cBaseWindow)oControl).Handle(0), oW);
+
+			sMedium->tymed = TYMED_MFPICT;
+			sMedium->u.hGlobal = hMFPict;
+
+			return S_OK;
+		}
+
 		public virtual int UIActivate()
 		{
 			QOut("cActiveXControl:UIActivate");
@@ -1170,7 +1257,7 @@ namespace ReportPro3
 
 			// Report Object
 			AX.nObjCount++;
-			oReport = new rpReport(new __Usual[] { new rpReportOwner(new __Usual[] { IntPtr.Zero, this }) });
+			oReport = new rpReport(new __Usual[] { new rpReportOwner(new __Usual[] { IntPtr.Zero, new __Usual(this) }) });
 		}
 
 		~cActiveXControl()
@@ -1313,6 +1400,10 @@ namespace ReportPro3
 
 		public virtual bool SendDataChangeNotification(uint nFlags = 0u)
 		{
+			// Nobody to notify: no COM call (the finalizer comes here, and Mono can't make COM calls in a finalizer)
+			if (pIDataAdviseHolder == IntPtr.Zero)
+				return false;
+
 			xIDataAdviseHolder pIDAH;
 			IntPtr pIPO;
 			Guid sIIDDataObject = Ole.cGuidToGuid(Ole.IID_IDataObject);

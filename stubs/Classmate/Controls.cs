@@ -157,7 +157,7 @@ namespace Classmate
 
     public class cOpenFileDialog
     {
-        private readonly OpenFileDialog oDialog = new OpenFileDialog();
+        private readonly OpenFileDialog oDialog = new OpenFileDialog { CheckFileExists = false };    // the owner says whether it loads
 
         // { oOwner }
         public cOpenFileDialog(__Usual[] args) { }

@@ -44,13 +44,6 @@ namespace ReportPro3.Tests
 
         private static void* Bstr(string cString) => (void*)Marshal.StringToBSTR(cString);
 
-        private string Str(uint nAttribute)
-        {
-            string cValue = null;
-            oControl.oReport.GetReportStringAttribute(nAttribute, ref cValue);
-            return cValue;
-        }
-
         [Fact]
         public void ControlComesUpRunningWithItsWindowAndEndsCleanly()
         {
@@ -80,7 +73,7 @@ namespace ReportPro3.Tests
             Assert.Equal(S_OK, oRuntime.SetReportStringAttribute(RPAI_PRINTJOB, Bstr("Job 1"), &lSet));
             Assert.Equal(S_OK, oRuntime.GetReportIntAttribute(RPAI_COPIES, &nCopies));
 
-            Assert.Equal(new object[] { true, true, 1, cFile, "Job 1" }, new object[] { lLoaded, lSet, nCopies, Str(RPAI_REPORTFILE), Str(RPAI_PRINTJOB) });
+            Assert.Equal(new object[] { true, true, 1, cFile, "Job 1" }, new object[] { lLoaded, lSet, nCopies, oControl.Str(RPAI_REPORTFILE), oControl.Str(RPAI_PRINTJOB) });
         }
 
         [Fact]

@@ -34,19 +34,6 @@ namespace ReportPro3.Tests
             return Output.Of(() => Drive(() => Assert.Equal(0, oControl.DoVerb(nVerb, null, null, 0, null, null)), aSteps));
         }
 
-        private string Str(uint nAttribute)
-        {
-            string cValue = null;
-            oControl.oReport.GetReportStringAttribute(nAttribute, ref cValue);
-            return cValue;
-        }
-
-        private int Int(uint nAttribute)
-        {
-            int nValue = -1;
-            oControl.oReport.GetReportIntAttribute(nAttribute, ref nValue);
-            return nValue;
-        }
 
         [Fact]
         public void OkWritesThePrintPreviewAndExportTabsToTheReport()
@@ -74,9 +61,9 @@ namespace ReportPro3.Tests
             }));
 
             Assert.Equal(new object[] { "Job 7", "Print it", "Ready?", 3, "Look", 2, "Y", 2, "out.txt", "Export it", "Go?" },
-                new object[] { Str(RPAI_PRINTJOB), Str(RPAI_PRINTDLGCAPTION), Str(RPAI_PRINTDLGMSG), Int(RPAI_COPIES),
-                    Str(RPAI_PREVIEW_DLGCAPTION), Int(RPAI_PREVIEWMODE), Str(RPAI_PREVIEW_ZOOMMODE), Int(RPAI_PREVIEW_NPAGES),
-                    Str(RPAI_FILENAME), Str(RPAI_DLGCAPTION), Str(RPAI_DLGMSG) });
+                new object[] { oControl.Str(RPAI_PRINTJOB), oControl.Str(RPAI_PRINTDLGCAPTION), oControl.Str(RPAI_PRINTDLGMSG), oControl.Int(RPAI_COPIES),
+                    oControl.Str(RPAI_PREVIEW_DLGCAPTION), oControl.Int(RPAI_PREVIEWMODE), oControl.Str(RPAI_PREVIEW_ZOOMMODE), oControl.Int(RPAI_PREVIEW_NPAGES),
+                    oControl.Str(RPAI_FILENAME), oControl.Str(RPAI_DLGCAPTION), oControl.Str(RPAI_DLGMSG) });
         }
 
         [Theory]
@@ -97,8 +84,8 @@ namespace ReportPro3.Tests
                     Click(oForm, "Cancel");
             }));
 
-            Assert.Equal("", Str(RPAI_PRINTJOB));
-            Assert.Equal(1, Int(RPAI_COPIES));
+            Assert.Equal("", oControl.Str(RPAI_PRINTJOB));
+            Assert.Equal(1, oControl.Int(RPAI_COPIES));
         }
 
         [Fact]
@@ -135,7 +122,7 @@ namespace ReportPro3.Tests
                     Click(oForm, "Cancel");
                 }));
 
-            Assert.Equal(cFile, Str(RPAI_REPORTFILE));
+            Assert.Equal(cFile, oControl.Str(RPAI_REPORTFILE));
         }
 
         [Fact]
@@ -179,7 +166,7 @@ namespace ReportPro3.Tests
                     Click(oForm, "Cancel");
                 }));
 
-            Assert.Equal(cFile, Str(RPAI_REPORTFILE));
+            Assert.Equal(cFile, oControl.Str(RPAI_REPORTFILE));
         }
 
         [Theory]
@@ -202,7 +189,7 @@ namespace ReportPro3.Tests
                 On("Print it", oForm => Click(oForm, cAnswer)),
                 On(DIALOG, oForm => Click(oForm, "Cancel")));
 
-            Assert.Equal("Job 7", Str(RPAI_PRINTJOB));
+            Assert.Equal("Job 7", oControl.Str(RPAI_PRINTJOB));
             Assert.Equal(cAnswer == "OK", cOutput.Contains("rpReport:Print file=" + cFile + " job=Job 7 copies=3"));
         }
 

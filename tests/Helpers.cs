@@ -13,6 +13,20 @@ namespace ReportPro3.Tests
     internal class TestControl : cActiveXControl
     {
         public rpActiveXControl Window => (rpActiveXControl)oControl;
+
+        public string Str(uint nAttribute)
+        {
+            string cValue = null;
+            oReport.GetReportStringAttribute(nAttribute, ref cValue);
+            return cValue;
+        }
+
+        public int Int(uint nAttribute)
+        {
+            int nValue = -1;
+            oReport.GetReportIntAttribute(nAttribute, ref nValue);
+            return nValue;
+        }
     }
 
     internal static class Files

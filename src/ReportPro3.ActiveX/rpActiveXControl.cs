@@ -21,7 +21,7 @@ namespace ReportPro3
 
         #region Constructor / Destructor
 
-        public rpActiveXControl(__Usual[] args) : base(new __Usual[] { args[0] })
+        public rpActiveXControl(__Usual[] args) : base(args)
         {
             oAXControl = (cActiveXControl)args[1].Value;
             oIcon = new cIcon(new __Usual[] { new __Usual(typeof(rpActiveXControl).Assembly.GetManifestResourceStream("rpActiveXControl.ico")) });

@@ -113,7 +113,6 @@ namespace Classmate
 
         public cBoundingBox WindowArea
         {
-            get { return new cBoundingBox(new __Usual[] { oWnd.Left, oWnd.Top, oWnd.Width, oWnd.Height }); }
             set { oWnd.Bounds = new Rectangle(value.Left, value.Top, value.Width, value.Height); }
         }
 

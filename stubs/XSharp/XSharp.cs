@@ -32,8 +32,6 @@ namespace XSharp
         public __Symbol(string cName) { this.cName = cName.ToUpperInvariant(); }
 
         public override string ToString() => cName;
-        public override bool Equals(object oOther) => oOther is __Symbol oSymbol && oSymbol.cName == cName;
-        public override int GetHashCode() => cName.GetHashCode();
     }
 
     // ARRAY

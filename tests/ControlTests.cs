@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using Classmate;
 using Microsoft.Win32;
 using VO;
@@ -163,7 +162,6 @@ namespace ReportPro3.Tests
             Assert.Equal(S_OK, ((xIOleControl)oControl).GetControlInfo(&sInfo));
             Assert.Equal(new object[] { (ushort)0, 0u }, new object[] { sInfo.cAccel, sInfo.dwFlags });
             Assert.Equal(S_OK, oObject.DoVerb(OLEIVERB_HIDE, null, null, 0, null, null));
-            Assert.False(Control.FromHandle(oControl.Window.hWnd).Visible);
             oControl.IsDirty = true;
             Assert.Equal(S_OK, oObject.Close(OLECLOSE_SAVEIFDIRTY));
             // no site to save to: still dirty

@@ -27,7 +27,6 @@ namespace Classmate
 
         public bool Enabled
         {
-            get { return oWnd.Enabled; }
             set { oWnd.Enabled = value; }
         }
 
@@ -164,7 +163,6 @@ namespace Classmate
 
         public string Caption
         {
-            get { return oDialog.Title; }
             set { oDialog.Title = value; }
         }
 

@@ -16,18 +16,16 @@ namespace Classmate
         public cEvent(uint wParam) { this.wParam = wParam; }
     }
 
+    // { nID, hInstance }: there are no dialog templates here to look it up in
     public class cResourceID
     {
-        public readonly int ID;
-
-        public cResourceID(__Usual[] args) { ID = (int)args[0]; }
+        public cResourceID(__Usual[] args) { }
     }
 
+    // { nWidth, nHeight }: nothing here reads it
     public class cDimension
     {
-        public readonly int Width, Height;
-
-        public cDimension(__Usual[] args) { Width = (int)args[0]; Height = (int)args[1]; }
+        public cDimension(__Usual[] args) { }
     }
 
     public unsafe class cBoundingBox

@@ -144,34 +144,28 @@ namespace ReportPro3_Rdd
 
         private static string cTokenDelimiters = "";
         private static int nTokenPos;
-        private static bool lTokenSkipEmpty;
 
         public static string rpLangString(uint nString) => aStrings.ContainsKey(nString) ? aStrings[nString] : "";
 
         public static void ErrorMsg(__Usual oOwner, string cText, string cCaption) => MessageBox.Show(cText, cCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-        // splits cString at any of cDelimiters; lSkipEmpty leaves out empty tokens
+        // splits cString at any of cDelimiters, keeping empty tokens (the only caller passes lSkipEmpty false)
         public static void TokenInit(ref string cString, string cDelimiters, bool lSkipEmpty)
         {
             cTokenDelimiters = cDelimiters;
             nTokenPos = 0;
-            lTokenSkipEmpty = lSkipEmpty;
         }
 
         // the next token; "" past the end
         public static string TokenNext(ref string cString)
         {
-            string cToken;
-            do
-            {
-                if (nTokenPos >= cString.Length)
-                    return "";
-                int nEnd = cString.IndexOfAny(cTokenDelimiters.ToCharArray(), nTokenPos);
-                if (nEnd < 0)
-                    nEnd = cString.Length;
-                cToken = cString.Substring(nTokenPos, nEnd - nTokenPos);
-                nTokenPos = nEnd + 1;
-            } while (lTokenSkipEmpty && cToken == "");
+            if (nTokenPos >= cString.Length)
+                return "";
+            int nEnd = cString.IndexOfAny(cTokenDelimiters.ToCharArray(), nTokenPos);
+            if (nEnd < 0)
+                nEnd = cString.Length;
+            string cToken = cString.Substring(nTokenPos, nEnd - nTokenPos);
+            nTokenPos = nEnd + 1;
             return cToken;
         }
     }

@@ -48,9 +48,7 @@ namespace XSharp
     // PSZ: a pointer to a zero-terminated ANSI string
     public struct __Psz
     {
-        public readonly IntPtr Address;
-
-        public __Psz(IntPtr pAddress) { Address = pAddress; }
+        public __Psz(IntPtr pAddress) { }
     }
 }
 

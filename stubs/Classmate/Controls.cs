@@ -156,7 +156,7 @@ namespace Classmate
 
     public class cOpenFileDialog
     {
-        private readonly OpenFileDialog oDialog = new OpenFileDialog { CheckFileExists = false };    // the owner says whether it loads
+        private readonly OpenFileDialog oDialog = new OpenFileDialog { CheckFileExists = false, InitialDirectory = Environment.CurrentDirectory };    // the owner says whether it loads; starts where the common dialog would
 
         // { oOwner }
         public cOpenFileDialog(__Usual[] args) { }

@@ -12,6 +12,7 @@ namespace ReportPro3.Tests
     public unsafe class ControlTests
     {
         private const int S_OK = 0;
+        private const int S_FALSE = 1;
         private const int E_POINTER = unchecked((int)0x80004003);
         private const int E_NOINTERFACE = unchecked((int)0x80004002);
         private const int E_INVALIDARG = unchecked((int)0x80070057);
@@ -229,7 +230,14 @@ namespace ReportPro3.Tests
             Assert.Equal(E_POINTER, oContainer.EnumConnectionPoints(null));
 
             Assert.True(pEvents != null && pOther == null);
-            Assert.IsType<cIEnumConnectionPoints>(Marshal.GetObjectForIUnknown((IntPtr)pEnum));
+            xIEnumConnectionPoints oEnum = Assert.IsType<cIEnumConnectionPoints>(Marshal.GetObjectForIUnknown((IntPtr)pEnum));
+            // the enumerator lists the events' point, then says it has no more
+            void* pPoint = null;
+            uint nGot;
+            Assert.Equal(S_OK, oEnum.NextItem(1, &pPoint, &nGot));
+            Assert.Same(oControl, Marshal.GetObjectForIUnknown((IntPtr)pPoint));
+            Assert.Equal(S_FALSE, oEnum.NextItem(1, &pPoint, &nGot));
+            Assert.Equal(0u, nGot);
         }
 
         [Fact]

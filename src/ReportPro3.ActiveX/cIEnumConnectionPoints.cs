@@ -18,14 +18,12 @@ namespace ReportPro3
 
         public override unsafe int NextItem(uint nCount, void* pResult, uint* pReturned)
         {
-            _NextItem(nCount, pResult, pReturned);
-            return NO_ERROR;
+            return _NextItem(nCount, pResult, pReturned);
         }
 
         public override int Skip(uint nSkip)
         {
-            _Skip(nSkip);
-            return NO_ERROR;
+            return _Skip(nSkip);
         }
 
         public override int Reset()

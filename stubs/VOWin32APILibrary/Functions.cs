@@ -1,6 +1,6 @@
 // Stand-in for the VO Win32 API library's functions: windows through Windows Forms, a small GDI on System.Drawing
-// (its bitmaps are real), OLE memory and BSTR calls through Marshal. Only the calls that ReportPro3.ActiveX makes,
-// and GetObject, with which a host reads a bitmap back.
+// (its bitmaps are real), OLE memory and BSTR calls through Marshal, a stand-in OLE property frame. Only the calls
+// that ReportPro3.ActiveX makes, and GetObject, with which a host reads a bitmap back.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -153,6 +153,13 @@ namespace VOWin32APILibrary
 
         // OLE
         public static uint GetUserDefaultLCID() => (uint)CultureInfo.CurrentCulture.LCID;
+
+        // The OLE property frame is a system dialog over property pages that COM creates: say what it would show
+        public static int OleCreatePropertyFrame(void* hwndOwner, uint x, uint y, void* pszCaption, uint cObjects, void** ppUnk, uint cPages, _WINGUID* pPageClsID, uint lcid, uint dwReserved, void* pvReserved)
+        {
+            Console.WriteLine("OleCreatePropertyFrame: " + Marshal.PtrToStringBSTR((IntPtr)pszCaption) + ", " + cPages + " pages");
+            return S_OK;
+        }
 
         // nothing registers MiscStatus here
         public static int OleRegGetMiscStatus(_WINGUID* sCLSID, uint nAspect, uint* pnStatus)

@@ -117,7 +117,7 @@ namespace ReportPro3
 			cmLinkedList* sList;
 			cmLinkedListItem* sItem;
 			IntPtr pIUnkOwn, pIECP;
-			Guid sRIID = Guid.Empty;
+			Guid sRIID = Ole.cGuidToGuid(AX.IID_rpIRuntimeEvents);
 
 			pIUnkOwn = Marshal.GetIUnknownForObject(this);
 			pIECP = IntPtr.Zero;
@@ -129,7 +129,7 @@ namespace ReportPro3
 			sItem = (cmLinkedListItem*)Ole.cmLLAddItem(sList, 0u);
 			sItem->pData = (void*)pIECP;
 
-			oIECP = new cIEnumConnectionPoints(this, sCPList);
+			oIECP = new cIEnumConnectionPoints(this, sList);
 			if (oIECP == null)
 			{
 				*pResult = null;
@@ -520,6 +520,7 @@ namespace ReportPro3
 						if (Gui.OLESuccess(hr = cSPP.GetPages(&sPages)))
 						{
 							pCaption = Gui.VOStr2BStr(oControl.Caption);
+							hr = Win32.OleCreatePropertyFrame(hwndParent, 0u, 0u, pCaption, 1u, (void**)&pIUnknown, sPages.cElems, sPages.pElems, (uint)nLCID, 0u, null);
 							Win32.SysFreeString(pCaption);
 							Win32.CoTaskMemFree((void*)sPages.pElems);
 						}

@@ -1229,7 +1229,7 @@ namespace ReportPro3
 			}
 
 			// Set shared class members
-			symControlClass = new __Symbol("RPACTIVEXCONTROL");
+			symControlClass = Symbols._rpactivexcontrol;
 			sCLSID = AX.CLSID_rpRuntime;
 			nLCID = (int)Win32.GetUserDefaultLCID();
 

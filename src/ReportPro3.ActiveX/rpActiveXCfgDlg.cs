@@ -77,9 +77,9 @@ namespace ReportPro3
 
             oDCTabControl = new cTabControl(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { TAB_1, hInstance })) });
             oCCOKBtn = new cPushButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_OKBTN, hInstance })) });
-            oCCOKBtn.InvokeMethod = new __Symbol("OKBTN");
+            oCCOKBtn.InvokeMethod = Symbols._okbtn;
             oCCCancelBtn = new cPushButton(new __Usual[] { new __Usual(this), new __Usual(new cResourceID(new __Usual[] { IDC_CANCELBTN, hInstance })) });
-            oCCCancelBtn.InvokeMethod = new __Symbol("CANCELBTN");
+            oCCCancelBtn.InvokeMethod = Symbols._cancelbtn;
             this.Caption = ReportPro3_Rdd.Functions.rpLangString(4285u);
             oCCOKBtn.Caption = ReportPro3_Rdd.Functions.rpLangString(4005u);
             oCCCancelBtn.Caption = ReportPro3_Rdd.Functions.rpLangString(4002u);

@@ -16,10 +16,10 @@ namespace ReportPro3_ActiveX {
     public static unsafe cGUID* IID_rpIRuntimeEvents;
     public static unsafe cGUID* IID_rpIRuntimeTL;
     public static unsafe void RPGUIDInit() {
-      CLSID_rpRuntime = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
-      IID_rpIRuntime = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
-      IID_rpIRuntimeTL = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
-      IID_rpIRuntimeEvents = (cGUID*)(void*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      CLSID_rpRuntime = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntime = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntimeTL = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
+      IID_rpIRuntimeEvents = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
       Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeTL, 1980806272U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
       Classmate_Ole.Functions.CreateGUID(CLSID_rpRuntime, 1980806273U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
       Classmate_Ole.Functions.CreateGUID(IID_rpIRuntime, 1980806274U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
@@ -33,17 +33,17 @@ namespace ReportPro3_ActiveX {
     }
     public static unsafe void RevokeAsRunning(uint nRegRot) {
       void* pIRunningObjectTable;
-      if (Classmate_Gui.Functions.OLESuccess(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, (void*)&pIRunningObjectTable))) {
+      if (Classmate_Gui.Functions.OLESuccess(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, &pIRunningObjectTable))) {
         xIRunningObjectTable rot = (xIRunningObjectTable)Marshal.GetTypedObjectForIUnknown((IntPtr)pIRunningObjectTable, typeof(xIRunningObjectTable));
         rot.Revoke(nRegRot);
         Marshal.Release((IntPtr)pIRunningObjectTable);
       }
     }
     public static unsafe void RegisterAsRunning(void* pIUnknown, void* pIMoniker, uint nFlags, uint* pdwReg) {
-      if ((IntPtr)pIUnknown != IntPtr.Zero && (IntPtr)pIMoniker != IntPtr.Zero && (IntPtr)pdwReg != IntPtr.Zero) {
+      if (pIUnknown != null && pIMoniker != null && pdwReg != null) {
         uint nRegRotIDOld = *pdwReg;
         void* pIRunningObjectTable;
-        if (Classmate_Gui.Functions.OLEFailed(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, (void*)&pIRunningObjectTable)))
+        if (Classmate_Gui.Functions.OLEFailed(VOWin32APILibrary.Functions.GetRunningObjectTable(0U, &pIRunningObjectTable)))
           return;
         xIRunningObjectTable rot = (xIRunningObjectTable)Marshal.GetTypedObjectForIUnknown((IntPtr)pIRunningObjectTable, typeof(xIRunningObjectTable));
         int result = rot.Register(nFlags, pIUnknown, pIMoniker, pdwReg);

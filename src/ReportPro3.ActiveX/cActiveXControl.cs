@@ -433,7 +433,7 @@ namespace ReportPro3
 			// Reparent our window so the Active X Control parent doesn't go down with us
 			if (oControl != null)
 			{
-				Win32.SetParent(((cBaseWindow)oControl).Handle(0), ((cBaseWindow)AX.oAXControlParent).Handle(0));
+				Win32.SetParent(oControl.Handle(0), AX.oAXControlParent.Handle(0));
 			}
 
 			if (pIOleClientSite != IntPtr.Zero)
@@ -522,7 +522,7 @@ namespace ReportPro3
 							pCaption = Gui.VOStr2BStr(oControl.Caption);
 							hr = Win32.OleCreatePropertyFrame(hwndParent, 0u, 0u, pCaption, 1u, (void**)&pIUnknown, sPages.cElems, sPages.pElems, (uint)nLCID, 0u, null);
 							Win32.SysFreeString(pCaption);
-							Win32.CoTaskMemFree((void*)sPages.pElems);
+							Win32.CoTaskMemFree(sPages.pElems);
 						}
 					}
 					Marshal.Release(pIUnknown);
@@ -1036,7 +1036,7 @@ namespace ReportPro3
 			pIOleIPUIWindow = (IntPtr)pUIWindow;
 
 			// Connect us to our parent
-			Win32.SetParent(((cBaseWindow)oControl).Handle(0), pIOleWndInPlace);
+			Win32.SetParent(oControl.Handle(0), pIOleWndInPlace);
 			oControl.pIOleControlSite = (void*)pIOleControlSite;
 
 			// Size and show it.
@@ -1096,7 +1096,7 @@ namespace ReportPro3
 				return E_FAIL;
 
 			cBoundingBox oCanvasArea = oControl.CanvasArea;
-			void* oW = Win32.GetDC(((cBaseWindow)oControl).Handle(0));
+			void* oW = Win32.GetDC(oControl.Handle(0));
 			void* oWMemory = Win32.CreateCompatibleDC(oW);
 			void* OldBitmap;
 			void* moBitmap;
@@ -1109,7 +1109,7 @@ namespace ReportPro3
 				Win32.SelectObject(oWMemory, OldBitmap);
 			}
 			Win32.DeleteDC(oWMemory);
-			Win32.ReleaseDC(((cBaseWindow)oControl).Handle(0), oW);
+			Win32.ReleaseDC(oControl.Handle(0), oW);
 
 			sMedium->tymed = TYMED_GDI;
 			sMedium->u.hGlobal = moBitmap;
@@ -1128,7 +1128,7 @@ namespace ReportPro3
 				return E_FAIL;
 
 			cBoundingBox oCanvasArea = oControl.CanvasArea;
-			void* oW = Win32.GetDC(((cBaseWindow)oControl).Handle(0));
+			void* oW = Win32.GetDC(oControl.Handle(0));
 			void* oWMeta = Win32.CreateMetaFile(default(__Psz));
 			void* hMF;
 			void* hMFPict;
@@ -1146,7 +1146,7 @@ namespace ReportPro3
 			sMFPict->yExt = oCanvasArea.Height * 2540 / Win32.GetDeviceCaps(oW, LOGPIXELSY);
 			sMFPict->hMF = hMF;
 			Win32.GlobalUnlock(hMFPict);
-			Win32.ReleaseDC(((cBaseWindow)oControl).Handle(0), oW);
+			Win32.ReleaseDC(oControl.Handle(0), oW);
 
 			sMedium->tymed = TYMED_MFPICT;
 			sMedium->u.hGlobal = hMFPict;
@@ -1167,7 +1167,7 @@ namespace ReportPro3
 				oIOleInPlaceSite.OnUIActivate();
 			}
 
-			if ((IntPtr)Win32.GetFocus() != (IntPtr)((cBaseWindow)oControl).Handle(0))
+			if (Win32.GetFocus() != oControl.Handle(0))
 			{
 				oControl.SetFocus();
 			}
@@ -1188,7 +1188,7 @@ namespace ReportPro3
 			if (pIOleIPFrame != IntPtr.Zero)
 			{
 				oIOleInPlaceFrame = (xIOleInPlaceFrame)Marshal.GetTypedObjectForIUnknown(pIOleIPFrame, typeof(xIOleInPlaceFrame));
-				oIOleInPlaceFrame.SetMenu(null, null, ((cBaseWindow)oControl).Handle(0));
+				oIOleInPlaceFrame.SetMenu(null, null, oControl.Handle(0));
 			}
 
 			QOut("cActiveXControl:UIActivate:S_OK");

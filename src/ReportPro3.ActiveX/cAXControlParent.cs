@@ -15,14 +15,14 @@ namespace ReportPro3
 
         public unsafe cAXControlParent() : base(new __Usual[0])
         {
-            List<IntPtr> hwnd = new List<IntPtr>();
+            List<IntPtr> aPszList = new List<IntPtr>();
             try
             {
-                hWnd = (IntPtr)VOWin32APILibrary.Functions.CreateWindow(new __Psz(CompilerServices.String2Psz("STATIC", hwnd)), default(__Psz), WS_POPUP, 0, 0, 10, 10, null, null, (void*)Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module), null);
+                hWnd = (IntPtr)VOWin32APILibrary.Functions.CreateWindow(new __Psz(CompilerServices.String2Psz("STATIC", aPszList)), default(__Psz), WS_POPUP, 0, 0, 10, 10, null, null, (void*)Marshal.GetHINSTANCE(typeof(ReportPro3_ActiveX.Functions).Module), null);
             }
             finally
             {
-                CompilerServices.String2PszRelease(hwnd);
+                CompilerServices.String2PszRelease(aPszList);
             }
         }
 

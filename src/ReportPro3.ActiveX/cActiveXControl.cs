@@ -453,7 +453,7 @@ namespace ReportPro3
 
 			int hr = OLEOBJ_S_INVALIDVERB;
 			IntPtr pIUnknown;
-			xISpecifyPropertyPages cSPP;
+			xISpecifyPropertyPages oISpecifyPropertyPages;
 			_WINCAUUID sPages;
 			void* pCaption;
 			xIOleClientSite oIOleClientSite;
@@ -516,8 +516,8 @@ namespace ReportPro3
 
 					if (Gui.OLEFailed(hr))
 					{
-						cSPP = (xISpecifyPropertyPages)Marshal.GetTypedObjectForIUnknown(pIUnknown, typeof(xISpecifyPropertyPages));
-						if (Gui.OLESuccess(hr = cSPP.GetPages(&sPages)))
+						oISpecifyPropertyPages = (xISpecifyPropertyPages)Marshal.GetTypedObjectForIUnknown(pIUnknown, typeof(xISpecifyPropertyPages));
+						if (Gui.OLESuccess(hr = oISpecifyPropertyPages.GetPages(&sPages)))
 						{
 							pCaption = Gui.VOStr2BStr(oControl.Caption);
 							hr = Win32.OleCreatePropertyFrame(hwndParent, 0u, 0u, pCaption, 1u, (void**)&pIUnknown, sPages.cElems, sPages.pElems, (uint)nLCID, 0u, null);
@@ -670,8 +670,8 @@ namespace ReportPro3
 			_winSIZE sNewSize;
 			Ole.XLateHiMetricSizeToDevice(sSize, &sNewSize, null);
 
-			cDimension cNewSize = new cDimension(new __Usual[] { sNewSize.cx, sNewSize.cy });
-			oControl.OnActiveXSetSize(cNewSize);
+			cDimension oNewSize = new cDimension(new __Usual[] { sNewSize.cx, sNewSize.cy });
+			oControl.OnActiveXSetSize(oNewSize);
 
 			QOut("cActiveXControl:OnIOleObject_SetExtent:S_OK");
 			return S_OK;
@@ -889,9 +889,9 @@ namespace ReportPro3
 			if (nAspect != DVASPECT_CONTENT)
 			{
 				// Pass this off...
-				xIViewObject2 pIVO;
-				pIVO = (xIViewObject2)Marshal.GetTypedObjectForIUnknown(pDefIViewObject2, typeof(xIViewObject2));
-				pIVO.SetAdvise(nAspect, nAdviseFlags, pAdvSink);
+				xIViewObject2 oIViewObject2;
+				oIViewObject2 = (xIViewObject2)Marshal.GetTypedObjectForIUnknown(pDefIViewObject2, typeof(xIViewObject2));
+				oIViewObject2.SetAdvise(nAspect, nAdviseFlags, pAdvSink);
 			}
 
 			if (pIAdviseSink != IntPtr.Zero)
@@ -963,7 +963,7 @@ namespace ReportPro3
 			if (oControl == null)
 				return E_UNEXPECTED;
 
-			int hrRight;
+			int hr;
 
 			IntPtr pIUnkOwn;
 			IntPtr pIUnknown;
@@ -983,14 +983,14 @@ namespace ReportPro3
 			void* pCaption;
 
 			// Initialize return value
-			hrRight = S_OK;
+			hr = S_OK;
 
 			// If we already have our in-place site, move along...
 			if (pIOleIPSite != IntPtr.Zero)
 			{
 				if (lShowUI)
-					hrRight = UIActivate();
-				return hrRight;
+					hr = UIActivate();
+				return hr;
 			}
 
 			// See if we should allow activation
@@ -998,17 +998,17 @@ namespace ReportPro3
 			pIUnkOwn = Marshal.GetIUnknownForObject(this);
 			pIUnknown = IntPtr.Zero;
 
-			hrRight = Marshal.QueryInterface(pIUnkOwn, ref sIID, out pIUnknown);
+			hr = Marshal.QueryInterface(pIUnkOwn, ref sIID, out pIUnknown);
 			Marshal.Release(pIUnkOwn);
 
-			if (Gui.OLEFailed(hrRight))
+			if (Gui.OLEFailed(hr))
 				return E_UNEXPECTED;
 
 			// Get the new active site pointer
-			hrRight = S_OK;
+			hr = S_OK;
 			sIID = Ole.cGuidToGuid(Ole.IID_IOleInPlaceSite);
-			if (Gui.OLEFailed(hrRight = Marshal.QueryInterface((IntPtr)pIActiveSite, ref sIID, out pIOleIPSite)))
-				return hrRight;
+			if (Gui.OLEFailed(hr = Marshal.QueryInterface((IntPtr)pIActiveSite, ref sIID, out pIOleIPSite)))
+				return hr;
 
 			// Get the OLEInPlaceSite interface to the client so we can let them know
 			// that we are about to go in-place active...
@@ -1074,15 +1074,15 @@ namespace ReportPro3
 			Marshal.Release(pIUnknown);
 
 			if (lShowUI)
-				hrRight = UIActivate();
+				hr = UIActivate();
 
 			// No undo buffer, so just call DiscardUndoState
 			oIOleInPlaceSite = (xIOleInPlaceSite)Marshal.GetTypedObjectForIUnknown(pIOleIPSite, typeof(xIOleInPlaceSite));
 			oIOleInPlaceSite.DiscardUndoState();
 
-			QOut("cActiveXControl:InPlaceActivate:" + hrRight.ToString());
+			QOut("cActiveXControl:InPlaceActivate:" + hr.ToString());
 
-			return hrRight;
+			return hr;
 		}
 
 		public virtual int RenderOnBitmap(_WINSTGMEDIUM* sMedium)
@@ -1096,23 +1096,23 @@ namespace ReportPro3
 				return E_FAIL;
 
 			cBoundingBox oCanvasArea = oControl.CanvasArea;
-			void* oW = Win32.GetDC(oControl.Handle(0));
-			void* oWMemory = Win32.CreateCompatibleDC(oW);
-			void* OldBitmap;
-			void* moBitmap;
+			void* hDC = Win32.GetDC(oControl.Handle(0));
+			void* hMemoryDC = Win32.CreateCompatibleDC(hDC);
+			void* hOldBitmap;
+			void* hBitmap;
 
-			if ((moBitmap = Win32.CreateCompatibleBitmap(oW, oCanvasArea.Width, oCanvasArea.Height)) != null)
+			if ((hBitmap = Win32.CreateCompatibleBitmap(hDC, oCanvasArea.Width, oCanvasArea.Height)) != null)
 			{
-				OldBitmap = Win32.SelectObject(oWMemory, moBitmap);
-				cHDC oHDC = new cHDC(new __Usual[] { (__Usual)oWMemory });
+				hOldBitmap = Win32.SelectObject(hMemoryDC, hBitmap);
+				cHDC oHDC = new cHDC(new __Usual[] { (__Usual)hMemoryDC });
 				oControl.OnDraw(oHDC, oCanvasArea);
-				Win32.SelectObject(oWMemory, OldBitmap);
+				Win32.SelectObject(hMemoryDC, hOldBitmap);
 			}
-			Win32.DeleteDC(oWMemory);
-			Win32.ReleaseDC(oControl.Handle(0), oW);
+			Win32.DeleteDC(hMemoryDC);
+			Win32.ReleaseDC(oControl.Handle(0), hDC);
 
 			sMedium->tymed = TYMED_GDI;
-			sMedium->u.hGlobal = moBitmap;
+			sMedium->u.hGlobal = hBitmap;
 
 			return S_OK;
 		}
@@ -1128,25 +1128,25 @@ namespace ReportPro3
 				return E_FAIL;
 
 			cBoundingBox oCanvasArea = oControl.CanvasArea;
-			void* oW = Win32.GetDC(oControl.Handle(0));
-			void* oWMeta = Win32.CreateMetaFile(default(__Psz));
+			void* hDC = Win32.GetDC(oControl.Handle(0));
+			void* hMetaDC = Win32.CreateMetaFile(default(__Psz));
 			void* hMF;
 			void* hMFPict;
 			_winMETAFILEPICT* sMFPict;
 
-			cHDC oHDC = new cHDC(new __Usual[] { (__Usual)oWMeta });
+			cHDC oHDC = new cHDC(new __Usual[] { (__Usual)hMetaDC });
 			oControl.OnDraw(oHDC, oCanvasArea);
-			hMF = Win32.CloseMetaFile(oWMeta);
+			hMF = Win32.CloseMetaFile(hMetaDC);
 
 			// Hand the metafile back with its extent in HIMETRIC
 			hMFPict = Win32.GlobalAlloc(GMEM_MOVEABLE | GMEM_SHARE, (uint)sizeof(_winMETAFILEPICT));
 			sMFPict = (_winMETAFILEPICT*)Win32.GlobalLock(hMFPict);
 			sMFPict->mm = MM_ANISOTROPIC;
-			sMFPict->xExt = oCanvasArea.Width * 2540 / Win32.GetDeviceCaps(oW, LOGPIXELSX);
-			sMFPict->yExt = oCanvasArea.Height * 2540 / Win32.GetDeviceCaps(oW, LOGPIXELSY);
+			sMFPict->xExt = oCanvasArea.Width * 2540 / Win32.GetDeviceCaps(hDC, LOGPIXELSX);
+			sMFPict->yExt = oCanvasArea.Height * 2540 / Win32.GetDeviceCaps(hDC, LOGPIXELSY);
 			sMFPict->hMF = hMF;
 			Win32.GlobalUnlock(hMFPict);
-			Win32.ReleaseDC(oControl.Handle(0), oW);
+			Win32.ReleaseDC(oControl.Handle(0), hDC);
 
 			sMedium->tymed = TYMED_MFPICT;
 			sMedium->u.hGlobal = hMFPict;
@@ -1370,16 +1370,16 @@ namespace ReportPro3
 		public static void RegisterClass(string sKey)
 		{
 			// remove the HKEY_CLASSES_ROOT prefix, the key is opened below ClassesRoot
-			StringBuilder src = new StringBuilder(sKey);
-			src.Replace("HKEY_CLASSES_ROOT\\", "");
+			StringBuilder oKeyPath = new StringBuilder(sKey);
+			oKeyPath.Replace("HKEY_CLASSES_ROOT\\", "");
 
 			// now make sure we can set our registration info...
-			Microsoft.Win32.RegistryKey oCLSKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(src.ToString(), true);
+			Microsoft.Win32.RegistryKey oCLSKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(oKeyPath.ToString(), true);
 			Microsoft.Win32.RegistryKey oCtrlKey = oCLSKey.CreateSubKey("Control");
 			oCtrlKey.Close();
-			Microsoft.Win32.RegistryKey location = oCLSKey.OpenSubKey("InprocServer32", true);
-			location.SetValue("Codebase", Assembly.GetExecutingAssembly().CodeBase);
-			location.Close();
+			Microsoft.Win32.RegistryKey oInprocKey = oCLSKey.OpenSubKey("InprocServer32", true);
+			oInprocKey.SetValue("Codebase", Assembly.GetExecutingAssembly().CodeBase);
+			oInprocKey.Close();
 			oCLSKey.Close();
 		}
 
@@ -1387,15 +1387,15 @@ namespace ReportPro3
 		public static void UnregisterClass(string sKey)
 		{
 			// remove the HKEY_CLASSES_ROOT prefix, the key is opened below ClassesRoot
-			StringBuilder src = new StringBuilder(sKey);
-			src.Replace("HKEY_CLASSES_ROOT\\", "");
+			StringBuilder oKeyPath = new StringBuilder(sKey);
+			oKeyPath.Replace("HKEY_CLASSES_ROOT\\", "");
 
 			// now make sure we can remove our registration info...
-			Microsoft.Win32.RegistryKey oCLSKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(src.ToString(), true);
+			Microsoft.Win32.RegistryKey oCLSKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(oKeyPath.ToString(), true);
 			oCLSKey.DeleteSubKey("Control", false);
-			Microsoft.Win32.RegistryKey location = oCLSKey.OpenSubKey("InprocServer32", true);
-			location.DeleteValue("Codebase", false);
-			location.Close();
+			Microsoft.Win32.RegistryKey oInprocKey = oCLSKey.OpenSubKey("InprocServer32", true);
+			oInprocKey.DeleteValue("Codebase", false);
+			oInprocKey.Close();
 			oCLSKey.Close();
 		}
 
@@ -1405,22 +1405,22 @@ namespace ReportPro3
 			if (pIDataAdviseHolder == IntPtr.Zero)
 				return false;
 
-			xIDataAdviseHolder pIDAH;
-			IntPtr pIPO;
+			xIDataAdviseHolder oIDataAdviseHolder;
+			IntPtr pIDataObject;
 			Guid sIIDDataObject = Ole.cGuidToGuid(Ole.IID_IDataObject);
 			IntPtr pIUnkOwn = Marshal.GetIUnknownForObject(this);
 
-			pIPO = IntPtr.Zero;
-			if (pIDataAdviseHolder == IntPtr.Zero || Gui.OLEFailed(Marshal.QueryInterface(pIUnkOwn, ref sIIDDataObject, out pIPO)))
+			pIDataObject = IntPtr.Zero;
+			if (pIDataAdviseHolder == IntPtr.Zero || Gui.OLEFailed(Marshal.QueryInterface(pIUnkOwn, ref sIIDDataObject, out pIDataObject)))
 			{
 				Marshal.Release(pIUnkOwn);
 				return false;
 			}
 			Marshal.Release(pIUnkOwn);
 
-			pIDAH = (xIDataAdviseHolder)Marshal.GetTypedObjectForIUnknown(pIDataAdviseHolder, typeof(xIDataAdviseHolder));
-			pIDAH.SendOnDataChange((void*)pIPO, 0u, nFlags);
-			Marshal.Release(pIPO);
+			oIDataAdviseHolder = (xIDataAdviseHolder)Marshal.GetTypedObjectForIUnknown(pIDataAdviseHolder, typeof(xIDataAdviseHolder));
+			oIDataAdviseHolder.SendOnDataChange((void*)pIDataObject, 0u, nFlags);
+			Marshal.Release(pIDataObject);
 
 			return true;
 		}
@@ -1964,18 +1964,18 @@ namespace ReportPro3
 		//**********************************************************************
 		// IViewObject methods *************************************************
 		//**********************************************************************
-		public virtual int Draw(uint dwAspect, int lindex, void* pASpect, void* ptd, void* pTargetDev, void* hdcDraw, void* lprcBounds, void* lprcWBound, void* pfnContinue, uint dwContinue)
+		public virtual int Draw(uint dwAspect, int lindex, void* pAspect, void* ptd, void* pTargetDev, void* hdcDraw, void* lprcBounds, void* lprcWBound, void* pfnContinue, uint dwContinue)
 		{
 			QOut("IViewObject:GetClassInfo");
 
-			return OnIViewObject_Draw(dwAspect, lindex, (_winDVASPECTINFO*)pASpect, (_WINDVTARGETDEVICE*)ptd, pTargetDev, hdcDraw, (_winRECT*)lprcBounds, (_winRECT*)lprcWBound, pfnContinue, dwContinue);
+			return OnIViewObject_Draw(dwAspect, lindex, (_winDVASPECTINFO*)pAspect, (_WINDVTARGETDEVICE*)ptd, pTargetDev, hdcDraw, (_winRECT*)lprcBounds, (_winRECT*)lprcWBound, pfnContinue, dwContinue);
 		}
 
-		public virtual int GetColorSet(uint dwAspect, int lIndex, void* pASpect, void* ptd, void* pTargetDev, void** pColorSet)
+		public virtual int GetColorSet(uint dwAspect, int lIndex, void* pAspect, void* ptd, void* pTargetDev, void** pColorSet)
 		{
 			QOut("IViewObject:GetColorSet");
 
-			return OnIViewObject_GetColorSet(dwAspect, lIndex, (_winDVASPECTINFO*)pASpect, (_WINDVTARGETDEVICE*)ptd, pTargetDev, pColorSet);
+			return OnIViewObject_GetColorSet(dwAspect, lIndex, (_winDVASPECTINFO*)pAspect, (_WINDVTARGETDEVICE*)ptd, pTargetDev, pColorSet);
 		}
 
 		public virtual int Freeze(uint dwAspect, int lIndex, void* pAspect, uint* dwFreeze)

@@ -20,10 +20,10 @@ namespace ReportPro3_ActiveX {
       IID_rpIRuntime = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
       IID_rpIRuntimeTL = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
       IID_rpIRuntimeEvents = (cGUID*)XSharp.RT.Functions.MemAlloc((uint)sizeof(cGUID));
-      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeTL, 1980806272U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
-      Classmate_Ole.Functions.CreateGUID(CLSID_rpRuntime, 1980806273U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
-      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntime, 1980806274U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
-      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeEvents, 1980806275U, 48713U, 4560U, 135U, 126U, 0U, 96U, 151U, 38U, 165U, 206U);
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeTL, 0x7610B480U, 0xBE49U, 0x11D0U, 0x87U, 0x7EU, 0x00U, 0x60U, 0x97U, 0x26U, 0xA5U, 0xCEU);
+      Classmate_Ole.Functions.CreateGUID(CLSID_rpRuntime, 0x7610B481U, 0xBE49U, 0x11D0U, 0x87U, 0x7EU, 0x00U, 0x60U, 0x97U, 0x26U, 0xA5U, 0xCEU);
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntime, 0x7610B482U, 0xBE49U, 0x11D0U, 0x87U, 0x7EU, 0x00U, 0x60U, 0x97U, 0x26U, 0xA5U, 0xCEU);
+      Classmate_Ole.Functions.CreateGUID(IID_rpIRuntimeEvents, 0x7610B483U, 0xBE49U, 0x11D0U, 0x87U, 0x7EU, 0x00U, 0x60U, 0x97U, 0x26U, 0xA5U, 0xCEU);
     }
     public static unsafe void RpGUIDUninit() {
       Classmate_Ole.Functions.FreeGUID(IID_rpIRuntimeTL);
